@@ -33,6 +33,8 @@ public class ResourcePatch : MonoBehaviour {
         Transform child = transform.GetChild(0);
         child.eulerAngles = new Vector3(child.eulerAngles.x, UnityEngine.Random.Range(0,360), child.eulerAngles.z);
 
+        CheckID();
+
     }
 
     private void Update()

@@ -31,6 +31,16 @@ public class ResourceTracker : MonoBehaviour
     public List<ResourcePatch> savedResources = new List<ResourcePatch>();
     public List<ResourceSave> loadedResources = new List<ResourceSave>();
 
+    private void Awake()
+    {
+        LoadResourcesFromSaveString(PlayerPrefs.GetString("ResourceSave"));
+    }
+
+    private void OnApplicationQuit()
+    {
+        PlayerPrefs.SetString("ResourceSave", GetResourceSaveString());
+    }
+
     /// <summary>
     /// Expects tick count, then "-"-separated "ID;timer;clicks;" entries. Pieces of 5 characters or
     /// fewer are skipped, including the empty one after the final "-".
