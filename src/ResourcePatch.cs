@@ -91,6 +91,7 @@ public class ResourcePatch : MonoBehaviour {
         if(FindObjectOfType<ResourceTracker>().savedResources.Find(x => x.ID == ID))
         {
             Destroy(gameObject);
+            return;
         }
 
         if(FindObjectOfType<ResourceTracker>().loadedResources.Exists(x => x.ID == ID) && !loaded)
